@@ -15,7 +15,6 @@ public static class UnityNames {
         public float z => v.Z;
         public float magnitude => v.Length();
         public Vector3 normalized => Vector3.Normalize(v);
-        public static Vector3 zero => Vector3.Zero;
     }
 
     extension(Vector2 v) {

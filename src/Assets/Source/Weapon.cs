@@ -48,7 +48,7 @@ public class Weapon : MonoBehaviour
             return;
         }
 
-        Vector3 localOffset = Vector3.zero - muzzle.transform.localPosition;
+        Vector3 localOffset = -muzzle.localPosition;
 
         // pivot aim
         pivot.LookAt(player.LookPosition + localOffset, transform.up);
