@@ -58,12 +58,12 @@ public class Weapon : MonoBehaviour
         // gun elevation
         gun.LookAt(player.LookPosition + localOffset, transform.up);
         gun.localEulerAngles = new Vector3(gun.localEulerAngles.x, 0f, 0f);
-        if (gun.localEulerAngles.x > maxAngleX & gun.localEulerAngles.x < 50f) {
+        if (gun.localEulerAngles.x > maxAngleX && gun.localEulerAngles.x < 50f) {
             gun.localEulerAngles = new Vector3(maxAngleX, gun.localEulerAngles.y, gun.localEulerAngles.z);
         }
 
         // fire weapon
-        if (Input.GetKey(KeyCode.Mouse0) & lastShotTime < Time.time - cooldown) {
+        if (Input.GetKey(KeyCode.Mouse0) && lastShotTime < Time.time - cooldown) {
             lastShotTime = Time.time;
             Fire();
         }
