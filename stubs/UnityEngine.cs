@@ -147,7 +147,7 @@ public class Component : Object {
 }
 
 public class Transform : Component {
-    private const float Radian = MathF.PI / 180;
+    private const float Deg2Rad = MathF.PI / 180;
 
     public Transform parent;
     public List<Transform> children = [];
@@ -172,10 +172,10 @@ public class Transform : Component {
             Matrix4x4 m = Matrix4x4.CreateFromQuaternion(localRotation);
             return new(Degrees(MathF.Asin(-m.M32)), Degrees(MathF.Atan2(m.M31, m.M33)), Degrees(MathF.Atan2(m.M12, m.M22)));
         }
-        set => localRotation = Quaternion.CreateFromYawPitchRoll(value.Y * Radian, value.X * Radian, value.Z * Radian);
+        set => localRotation = Quaternion.CreateFromYawPitchRoll(value.Y * Deg2Rad, value.X * Deg2Rad, value.Z * Deg2Rad);
     }
 
-    private static float Degrees(float radians) => (radians / Radian + 360) % 360;
+    private static float Degrees(float radians) => (radians / Deg2Rad + 360) % 360;
 
     public void LookAt(Vector3 target, Vector3 worldUp) =>
         localRotation = Quaternion.Inverse(parentRotation) * Quaternion.LookRotation(target - position, worldUp);
